@@ -1,0 +1,13 @@
+namespace DorroVio.Model
+{
+    /// <summary>
+    /// Holds no data.
+    /// </summary>
+    public class AntecedentModel
+    {
+        public AntecedentModel()
+        {
+
+        }
+    }
+}
