@@ -5,9 +5,9 @@ using System.Text;
 using System.Windows.Forms;
 using SCard = GS.SCard;
 using PCSC = GS.PCSC;
-using Util = GS.Util.Hex;
+using Util = TELSALIA.Util.Hex;
 using TELSALIA.ISO14443_Reader;
-using GS.Apdu;
+using TELSALIA.Apdu;
 using NdefLibrary.Ndef;
 
 namespace WeldaVan

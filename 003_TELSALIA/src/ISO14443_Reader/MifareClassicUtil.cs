@@ -6,8 +6,8 @@ namespace TELSALIA.ISO14443_Reader
     // Mifare key type
     public enum MFKeyType : byte
     {
-        KeyA = 0x00,
-        KeyB = 0x01
+        TypeA = 0x00,
+        TypeB = 0x01
     };
 
     // Mifare key value operation type
