@@ -163,7 +163,7 @@ namespace DorroVio
         /// </summary>
         private void Read(string barreCode)
         {
-            PaquetMedicamentModel paquet = GlogalConfig.Connection.ReadPaquet(barreCode);
+            PaquetMedicamentModel paquet = GlogalConfig.Connection.Paquet_SearchByCodeBarre(barreCode);
             if (paquet != null)
             {
                 _CodeBarre = paquet.CodeBarre;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Transactions;
-using DorroVio.Models;
 using Dapper;
 using Microsoft.Data.Sqlite;
 using System.Data.SqlClient;

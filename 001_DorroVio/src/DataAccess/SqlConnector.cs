@@ -174,6 +174,21 @@ namespace DorroVio.DataAccess
 
         }
 
+        /// <summary>
+        /// For the given year, the month ("01".."12") to the number of prescriptions delivered
+        /// that month.
+        /// </summary>
+        public Dictionary<string, int> DispenseEffectueeParMois(int annee)
+        {
+            string sql = "SELECT FORMAT(DateLivraison, 'MM') AS mois, COUNT(*) AS quantite FROM Ordonnance " +
+                "WHERE YEAR(DateLivraison) = @annee GROUP BY FORMAT(DateLivraison, 'MM') ORDER BY mois";
+            using (IDbConnection cnn = new SqlConnection(ConnectionString))
+            {
+                return cnn.Query(sql, new { annee = annee })
+                    .ToDictionary(row => (string)row.mois, row => (int)row.quantite);
+            }
+        }
+
         public List<MedicamentModel> SearchAllMedicaments()
         {
 

@@ -8,7 +8,6 @@ using DorroVio.Model;
 using DorroVio.Model.Security;
 using Newtonsoft.Json.Linq;
 using Microsoft.Data.Sqlite;
-using DorroVio.Model.Ordonnances;
 
 namespace DorroVio.DataAccess
 {
@@ -156,7 +155,7 @@ namespace DorroVio.DataAccess
                 long Id_Dispense = dispense.ID;
                 sqlstatement = "SELECT ID, Ordonnance_Id,Dispense_Id,Medicament_Id,Posologie,QteCommande,QteLivree " +
                                 "FROM DetailOrdonnance WHERE ID = @Id_Dispense";
-                dispense.ListeDetails = this.LoadData<DetailOrdonnanceModel, dynamic>(sqlstatement, new { Id_Dispense = Id_Dispense }, true);
+                dispense.ListeDetails = this.LoadData<DetailOrdonnanceModel, dynamic>(sqlstatement, new { Id_Dispense = Id_Dispense });
             }
             return dispense;
         }
@@ -343,6 +342,36 @@ namespace DorroVio.DataAccess
             PatientEMRModel patientEMR = this.SelectData<PatientEMRModel, dynamic>(sqlstatement, new { CodeST = CodeST, CodeSite = CodeSite });
             return patientEMR;
         }
+
+        /// <summary>
+        /// Method SearchPatientEMRByCODESTAndCodeSite
+        /// </summary>
+        /// <returns>PatientEMR Model</returns>
+        public PatientEMRModel SearchPatientEMRByCODESTAndCodeSite(string CodeST, string CodeSite)
+        {
+            string sqlstatement;
+            sqlstatement = "SELECT " +
+                " p.ID,  p.EMR_ID,  p.Nom,  p.Prenom,  p.CodeST,  p.Telephone,  p.PrenomMere,  p.Site_Id, date(p.DerniereVisite) as DerniereVisite " +
+                "FROM PatientEMR p join Site s on s.ID = p.Site_Id " +
+                "WHERE p.CodeST = @CodeST and s.CodeSite = @CodeSite";
+            PatientEMRModel patientEMR = this.SelectData<PatientEMRModel, dynamic>(sqlstatement, new { CodeST = CodeST, CodeSite = CodeSite });
+            return patientEMR;
+        }
+
+        /// <summary>
+        /// Method SearchPatientEMRBySmartCode
+        /// </summary>
+        /// <returns>PatientEMR Model</returns>
+        public PatientEMRModel SearchPatientEMRBySmartCode(string SmartCardTag)
+        {
+            string sqlstatement;
+            sqlstatement = "SELECT " +
+                " pe.ID,  pe.EMR_ID,  pe.Nom,  pe.Prenom,  pe.CodeST,  pe.Telephone,  pe.PrenomMere,  pe.Site_Id, date(pe.DerniereVisite) as DerniereVisite " +
+                "FROM PatientEMR pe join PatientDORVEFEN p on p.ID = pe.ID " +
+                "WHERE p.SmartCardTag = @SmartCardTag";
+            PatientEMRModel patientEMR = this.SelectData<PatientEMRModel, dynamic>(sqlstatement, new { SmartCardTag = SmartCardTag });
+            return patientEMR;
+        }
         /// <summary>
         /// Method SearchTypeVisiteById
         /// </summary>
@@ -488,6 +517,21 @@ namespace DorroVio.DataAccess
         }
 
         /// <summary>
+        /// Method SearchPatientList: the patients of a site of that sex, subscribed (a PatientDORVEFEN
+        /// row exists) or not.
+        /// </summary>
+        /// <returns>PatientDORVEFEN List</returns>
+        public List<PatientDORVEFENModel> SearchPatientList(int IDSite, string Sexe, bool IsAbonne)
+        {
+            string sqlstatement;
+            sqlstatement = "SELECT  pe.ID, pe.EMR_ID, pe.Nom, pe.Prenom, pe.Sexe, pe.CodeST, pe.Telephone, pe.PrenomMere, pe.Site_Id, p.DORVEFEN_Id, " +
+                            "date(p.Date_EnrollementDORVEFEN) as Date_EnrollementDORVEFEN,  p.Statut_Id, p.SmartCardTag, date(pe.DerniereVisite) as DerniereVisite " +
+                            "FROM PatientEMR pe left join PatientDORVEFEN p on p.ID = pe.ID " +
+                            "WHERE pe.Site_Id = @IDSite and pe.Sexe = @Sexe and (p.ID is not null) = @IsAbonne order by pe.Nom, pe.Prenom";
+            return this.LoadData<PatientDORVEFENModel, dynamic>(sqlstatement, new { IDSite = IDSite, Sexe = Sexe, IsAbonne = IsAbonne });
+        }
+
+        /// <summary>
         /// Method CountOrdonnanceByStatutBySite
         /// </summary>
         /// <returns>Site List</returns>
@@ -571,7 +615,7 @@ namespace DorroVio.DataAccess
             {
                 string sqlstatement;
                 sqlstatement = "INSERT INTO S_User (ID,User_ID,Nom,Prenom,Password,DORVEFEN_Id,Group_ID, ActifYN) VALUES (@ID,@User_ID,  @Nom,  @Prenom, @Password, @DORVEFEN_Id, @Group_ID, @ActifYN);";
-                user.ID= cnn.Execute(sqlstatement, new
+                cnn.Execute(sqlstatement, new
                 {
                     ID = user.ID,
                     User_ID = user.USER_ID,
@@ -581,7 +625,7 @@ namespace DorroVio.DataAccess
                     DORVEFEN_Id = user.DORVEFEN_Id,
                     Group_ID = user.Group_ID,
                     ActifYN = user.ActifYN
-                }, commandType: CommandType.StoredProcedure);
+                }, commandType: CommandType.Text);
             }
         }
 
@@ -614,7 +658,7 @@ namespace DorroVio.DataAccess
                     DynamicParameters p = new DynamicParameters();
                     // The DORVEFEN is upserted before the user because S_User.DORVEFEN_Id refers to it.
                     p.Add("@ID", (int)DORVEFEN["ID"]);
-                    p.Add("@Code_DORVEFEN",  DORVEFEN["Code_DORVEFEN"] != null ? DORVEFEN["Code_DORVEFEN"] : null );
+                    p.Add("@Code_DORVEFEN",  DORVEFEN["Code_DORVEFEN"] != null ? (string)DORVEFEN["Code_DORVEFEN"] : null );
                     if (DORVEFEN["TypeDORVEFEN_Id"] != null)
                         p.Add("@TypeDORVEFEN_Id", (int)DORVEFEN["TypeDORVEFEN_Id"]);
                     else
@@ -682,9 +726,11 @@ namespace DorroVio.DataAccess
                 sqlstatement = "Update S_user set Password=@password, FlagSync=1, MustChangePassword=0, ModifBy=@USER_ID, DateModif=CURRENT_DATE Where USER_ID=@USER_ID";
                 // The new password is encrypted before storage, the same way as in ChangePassword.
                 password = Model.Security.Encrypteur.Encrypt(password);
-                // SelectData returns the first column of the first row. An UPDATE returns no rows,
-                // so this value is 0 (the default for int), not a count of changed rows.
-                return this.SelectData<int, dynamic>(sqlstatement, new { password = password, USER_ID = user.USER_ID });
+                // Returns the number of rows the update changed.
+                using (IDbConnection cnn = new SqliteConnection(ConnectionString))
+                {
+                    return cnn.Execute(sqlstatement, new { password = password, USER_ID = user.USER_ID });
+                }
             }
         }
 
@@ -724,7 +770,7 @@ namespace DorroVio.DataAccess
             {
                 string sqlstatement;
                 sqlstatement = "Update S_User Set ConnecterYN = @conn Where ID = @id";
-                using (IDbConnection cnn = new SqlConnection(ConnectionString))
+                using (IDbConnection cnn = new SqliteConnection(ConnectionString))
                 {
                     cnn.Execute(sqlstatement, new { id = usr.ID, conn = _valConn });
                 }
@@ -745,7 +791,7 @@ namespace DorroVio.DataAccess
                 // Update password
                 string sqlstatement;
                 sqlstatement = "Update S_user set Password=@NewPassword, FlagSync=1, MustChangePassword=0 Where USER_ID=@UserID";
-                using (IDbConnection cnn = new SqlConnection(ConnectionString))
+                using (IDbConnection cnn = new SqliteConnection(ConnectionString))
                 {
                     {
                         // Checks run in this order: the new password is the same as the old one,
@@ -805,7 +851,7 @@ namespace DorroVio.DataAccess
             {
                 string sqlstatement;
                 sqlstatement = "Update S_User Set ActifYN = @IsActif Where ID = @id";
-                using (IDbConnection cnn = new SqlConnection(ConnectionString))
+                using (IDbConnection cnn = new SqliteConnection(ConnectionString))
                 {
                     cnn.Execute(sqlstatement, new { id = id, IsActif = _valConn });
                 }
@@ -849,7 +895,7 @@ namespace DorroVio.DataAccess
         {
             string sqlstatement;
             sqlstatement = "SELECT Group_ID as id, GroupDesc as nomGrp, defaultPage as defaultPage FROM S_Group ";
-            List<GroupModel> Groups = this.LoadData<GroupModel, dynamic>(sqlstatement, new {  }, true); ;
+            List<GroupModel> Groups = this.LoadData<GroupModel, dynamic>(sqlstatement, new {  }); ;
             return Groups;
         }
         /// <summary>
@@ -861,6 +907,17 @@ namespace DorroVio.DataAccess
             sqlstatement = "SELECT Object_ID as ID, [Object], ObjectDescription, ObjectType, fullPath FROM S_Objects WHERE[Object_ID] = @ID";
             ObjectModel Object = this.SelectData<ObjectModel, dynamic>(sqlstatement, new { ID = ID });
             return Object;
+        }
+
+        /// <summary>
+        /// Method VerifyRightOnObject: the right the group holds on the object, null when none.
+        /// </summary>
+        public string VerifyRightOnObject(string ObjectRequested, long _grpUser)
+        {
+            string sqlstatement;
+            sqlstatement = "SELECT r.Privilege FROM S_Object_Grp og join S_Objects o on o.Object_ID = og.Object_ID " +
+                "join S_Rights r on r.Right_ID = og.Right_ID WHERE o.[Object] = @ObjectRequested and og.Group_ID = @Group_ID";
+            return this.SelectData<string, dynamic>(sqlstatement, new { ObjectRequested = ObjectRequested, Group_ID = _grpUser });
         }
 
         public void UpdateStatutOrdonnance(OrdonnanceModel ordonnance)
@@ -1304,12 +1361,9 @@ namespace DorroVio.DataAccess
                 "order by strftime('%m', date(DateLivraison)) ";
             using (IDbConnection cnn = new SqliteConnection(ConnectionString))
             {
-                cnn.Query(ss, new { annee = annee }, null, true, null, CommandType.Text);
-
-
+                return cnn.Query(ss, new { annee = annee }, null, true, null, CommandType.Text)
+                    .ToDictionary(row => (string)row.mois, row => (int)row.quantite);
             }
-
-            return new Dictionary<String, int>();
 
         }
         /// <summary>
