@@ -160,6 +160,19 @@ namespace Tests
         }
 
         [Fact]
+        public void DispenseLoadedByIdKeepsItsIdAndDeliveryDate()
+        {
+            LocalBase.Create();
+            LocalBase.Execute("INSERT INTO Ordonnance (ID, DORVEFEN_ID, Patient_ID, Statut_ID, DateLivraison) VALUES (@ID, 7, 1001, 3, @Date)",
+                new { ID = 502, Date = "2026-12-01" });
+
+            DispenseModel dispense = new DispenseModel(502);
+            Assert.Equal(502, dispense.ID);
+            Assert.Equal(new DateTime(2026, 12, 1), dispense.DateLivraison);
+            Assert.Equal(1001, dispense.Patient_ID);
+        }
+
+        [Fact]
         public void DispenseEffectueeParMoisReturnsTheQueryCounts()
         {
             LocalBase.Create();
@@ -294,6 +307,8 @@ namespace Tests
             e = Assert.Throws<Exception>(() => new SigneVitauxModel { Temperature = 37.2m }.Save(null, "admin"));
             Assert.Equal("Le poids doit être supérieur à zéro.", e.Message);
 
+            e = Assert.Throws<Exception>(() => new DORVEFENModel(0, "D9", 1, "Pharmacie", 12, "", "").Save("admin"));
+            Assert.Equal("Le code du DORVEFEN doit etre superieur à 3 caractères", e.Message);
             e = Assert.Throws<Exception>(() => new DORVEFENModel(0, "DDP-9", 0, "Pharmacie", 12, "", "").Save("admin"));
             Assert.Equal("Le type de DORVEFEN n'est pas renseigné", e.Message);
         }

@@ -17,11 +17,21 @@ namespace DorroVio
 
 
         /// <summary>
-        /// Does not load anything; ID is ignored and every field stays at its default.
+        /// Loads the companion from the central database; if none has this ID, every field keeps
+        /// its default.
         /// </summary>
         public AccompagnateurModel(long ID)
         {
-
+            AccompagnateurModel item = (AccompagnateurModel)GlogalConfig.ConnectionCentral.Accompagnateur_SearchByID(ID);
+            if (item != null)
+            {
+                this.ID = item.ID;
+                Nom = item.Nom;
+                Prenom = item.Prenom;
+                Telephone = item.Telephone;
+                Sexe = item.Sexe;
+                _PatientDORVEFEN_Id = item.PatientDORVEFEN_Id;
+            }
         }
 
         public AccompagnateurModel()

@@ -38,7 +38,7 @@ namespace DorroVio
         private string _PersonneResponsable;
 
         //Liste des abonnements
-        private List<AbonnementModel> _ListeAbonnements;
+        private List<AbonnementModel> _ListeAbonnements = new List<AbonnementModel>();
 
         #endregion
 
@@ -291,7 +291,7 @@ namespace DorroVio
             }
             if (_Code_DORVEFEN == "" || _Code_DORVEFEN.Length < 3)
             {
-                throw new Exception("Le nom du DORVEFEN doit etre superieur à 3 caractères");
+                throw new Exception("Le code du DORVEFEN doit etre superieur à 3 caractères");
             }
             if (_TypeDORVEFEN_Id == 0)
             {

@@ -238,6 +238,7 @@ namespace DorroVio
             if (item != null)
             {
                 _MedicamentID = item.Medicament_Id;
+                _OrdonnanceID = item.Ordonnance_ID;
                 _Posologie = item.Posologie;
                 _QuantiteCommande = item.QteCommande;
                 _ID = item.ID;

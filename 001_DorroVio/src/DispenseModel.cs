@@ -162,17 +162,16 @@ namespace DorroVio
 
             if (item != null)
             {
-                // This assigns the parameter, not the property; the loaded ID is set through the
-                // base class only if DORVEFEN fields are, and DateLivraison is not copied.
-                ID = item.ID;
+                this.ID = item.ID;
                 DORVEFEN_ID = item.DORVEFEN_ID;
                 Patient_ID = item.Patient_ID;
                 Duree = item.Duree;
                 DateIssued = item.DateIssued;
                 Statut_ID = item.Statut_ID;
                 _ID_Dispense = item._ID_Dispense;
-                // Copies the prescription lines, while ListeDetailsDispenses stays empty.
-                ListeDetails = item.ListeDetails;
+                _DateLivraison = item.DateLivraison;
+                _TypeIdentification_Id = item.TypeIdentification_ID;
+                _ListeDetailsDispenses = item.ListeDetailsDispenses;
                 _Remarque = item.Remarque;
             }
         }

@@ -96,12 +96,14 @@ namespace DorroVio
                     // reloaded whenever the cached one has an empty EMR_ID or a different one.
                     if (_patientEMR.EMR_ID == "" | _patientEMR.EMR_ID != _EMR_ID)
                     {
-                        _patientEMR = new PatientEMRModel(_EMR_ID);
+                        _patientEMR = new PatientEMRModel();
+                        _patientEMR.SearchByEMRID(_EMR_ID);
                     }
                 }
-                else if (_regime_Id != 0)
+                else if (!string.IsNullOrEmpty(_EMR_ID))
                 {
-                    _patientEMR = new PatientEMRModel(_EMR_ID);
+                    _patientEMR = new PatientEMRModel();
+                    _patientEMR.SearchByEMRID(_EMR_ID);
                 }
                 return _patientEMR;
             }
@@ -382,9 +384,11 @@ namespace DorroVio
                 _Statut_Id = ord.Statut_ID;
                 _ListeDetails = ord.ListeDetails;
                 _StatutPaquet = ord.StatutPaquet;
-                // EMR_ID, type, visit and Createdby are not copied from the loaded record and keep
-                // their defaults.
+                // Createdby is not copied from the loaded record and keeps its default.
                 _regime_Id = ord._regime_Id;
+                _EMR_ID = ord.EMR_ID;
+                _typeOrdonnance_id = ord.TypeOrdonnance_ID;
+                _visiteID = ord.VisiteID;
             }
             
         }

@@ -224,7 +224,7 @@ namespace DorroVio
 
         public void Save(string Createdby)
         {
-
+            GlogalConfig.ConnectionCentral.SavePatientDORVEFEN(this, Createdby);
         }
 
         /// <summary>

@@ -18,7 +18,8 @@ namespace DorroVio
         #region "Constructeurs"
 
         /// <summary>
-        /// Read is empty, so this constructor leaves every field at its default.
+        /// Loads the answer from the central database; if none has this ID, every field keeps its
+        /// default.
         /// </summary>
         public PatientQuestionsModel(long iD) //modifier si Le nombre de champs change
         {
@@ -55,12 +56,16 @@ namespace DorroVio
 
         #region Methodes
 
-        /// <summary>
-        /// Empty body, so no data is loaded.
-        /// </summary>
         private void Read(long id)
         {
-            
+            PatientQuestionsModel item = GlogalConfig.ConnectionCentral.PatientQuestions_SearchByID(id);
+            if (item != null)
+            {
+                _ID = item.ID;
+                _PatientDORVEFEN_ID = item.PatientDORVEFEN_ID;
+                _Question_ID = item.Question_ID;
+                _Reponse = item.Reponse;
+            }
         }
 
         #endregion Methodes

@@ -158,11 +158,11 @@ namespace DorroVio.DataAccess
 
                 long dispenseId = dispenseHead.ID;
 
-                List<DetailOrdonnanceModel> detailDispense = LoadData <DetailOrdonnanceModel, dynamic>
+                List<DetailDispenseModel> detailDispense = LoadData <DetailDispenseModel, dynamic>
                     ("dbo.PS_SelectDetailDispenseByOrdonnance", 
                     new { Id_Ordonnance = dispenseId }, isStoredProcedure: true);
 
-                dispenseHead.ListeDetails = detailDispense;
+                dispenseHead.ListeDetailsDispenses = detailDispense;
             }
 
             return dispenseHead;
@@ -546,14 +546,14 @@ namespace DorroVio.DataAccess
 
         /// <summary>
         /// The password is encrypted before it is sent, so user.Password keeps the plain value it
-        /// came with. The value assigned to user.ID is what Execute returns.
+        /// came with. user.ID receives the new user's ID that the procedure returns.
         /// </summary>
         public void SaveUser(UserModel user, string createdBy)
         {
             using (IDbConnection cnn = new SqlConnection(ConnectionString))
             {
                 string password = Encrypteur.Encrypt(user.Password);
-                user.ID=cnn.Execute("dbo.S_User_ADD"
+                user.ID=cnn.QuerySingle<long>("dbo.S_User_ADD"
                     , new
                     {
                         USER_ID = user.USER_ID,

@@ -403,9 +403,7 @@ namespace DorroVio.DataAccess
 
                 foreach (AccompagnateurModel accp in patientDORVEFEN.ListeAccompagnateurs)
                 {
-                    long Accompagnateur_ID =  InsertPersonne(accp, Createdby); // Insertion de la personne
-                    accp.ID = Accompagnateur_ID; //Recuperation de l'ID de la personne dans le Modele Accompagnateur
-
+                    // InsertAccompagnateur inserts the person, then the companion row.
                     InsertAccompagnateur(accp, Createdby); //Insertion dans la table accompagnateur
                 }
 
@@ -550,7 +548,7 @@ namespace DorroVio.DataAccess
                 USER_ID = user.USER_ID,
                 Nom = user.Nom,
                 Prenom = user.Prenom,
-                Password = user.Password,
+                Password = Model.Security.Encrypteur.Encrypt(user.Password),
                 DORVEFEN_Id = user.DORVEFEN_Id,
                 Site_Id = user.Site_Id,
                 Group_ID = user.Group_ID,

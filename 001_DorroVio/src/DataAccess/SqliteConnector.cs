@@ -155,7 +155,7 @@ namespace DorroVio.DataAccess
                 long Id_Dispense = dispense.ID;
                 sqlstatement = "SELECT ID, Ordonnance_Id,Dispense_Id,Medicament_Id,Posologie,QteCommande,QteLivree " +
                                 "FROM DetailOrdonnance WHERE ID = @Id_Dispense";
-                dispense.ListeDetails = this.LoadData<DetailOrdonnanceModel, dynamic>(sqlstatement, new { Id_Dispense = Id_Dispense });
+                dispense.ListeDetailsDispenses = this.LoadData<DetailDispenseModel, dynamic>(sqlstatement, new { Id_Dispense = Id_Dispense });
             }
             return dispense;
         }

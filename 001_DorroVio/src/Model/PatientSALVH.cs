@@ -123,9 +123,9 @@ namespace DorroVio.Model
 
                 if (lstPatientEMR!=null)
                 {
-                    // site.CodeSite is read without a null check, so a patient whose institution
-                    // code has no site throws here and stops the rest of the batch.
-                    PatientEMRModel patientEMRModelSearch = GlogalConfig.Connection.SearchPatientEMRByCODESTAndInstitution(patient.codeST, site.CodeSite);
+                    // The institution code the site was looked up with, so a patient whose
+                    // institution has no site does not stop the rest of the batch.
+                    PatientEMRModel patientEMRModelSearch = GlogalConfig.Connection.SearchPatientEMRByCODESTAndInstitution(patient.codeST, patient.codeInstitution.ToString());
                     if (patientEMRModelSearch == null)
                     {
                         PatientEMRModel _PatientEMRModel = new PatientEMRModel();

@@ -168,13 +168,12 @@ namespace DorroVio.Model
 
 
         /// <summary>
-        /// Validation checks this instance's fields, not those of the signe argument that is
-        /// actually saved.
+        /// Validation and the save both use this instance. The signe argument is not used.
         /// </summary>
         public void Save(SigneVitauxModel signe, string CreatedBy)
         {
             Validation();
-            GlogalConfig.ConnectionCentral.SaveSigneVitaux(signe, CreatedBy);
+            GlogalConfig.ConnectionCentral.SaveSigneVitaux(this, CreatedBy);
         }
 
         /// <summary>

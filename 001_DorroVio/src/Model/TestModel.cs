@@ -258,6 +258,7 @@ namespace DorroVio.Model
                 _dateTest = s.DateTest;
                 _valeur = s.Valeur;
                 _resultat = s.Resultat;
+                _dateResultat = s.DateResultat;
                 _dateImportation = s.DateImportation;
                 _cleanValue = s.CleanValue;
                 _specimenID = s.SpecimenID;

@@ -323,6 +323,7 @@ namespace DorroVio.Model
                 _dateVisite = visite.DateVisite;
                 _prochainRendezVous = visite.ProchainRendezVous;
                 _dateImportation = visite.DateImportation;
+                _statutVisiteID = visite.StatutVisiteID;
                 _realiserPar = visite.RealiserPar;
                 _Site_Id_ProchainRendezVous = visite.SiteIdProchainRendezVous;
                 _Site_Id_VisiteEffectuee = visite.SiteIdVisiteEffectuer;
