@@ -41,16 +41,20 @@ namespace GS.PCSC
         {
             card = SimulatedReader.Card;
             if (card == null)
-                throw new WinSCardException(SCARD_W_REMOVED_CARD,
-                    "The smart card has been removed, so that further communication is not possible.");
+                throw CardRemoved();
             card.Reset();
+        }
+
+        private static WinSCardException CardRemoved()
+        {
+            return new WinSCardException(SCARD_W_REMOVED_CARD,
+                "The smart card has been removed, so that further communication is not possible.");
         }
 
         public RespApdu Exchange(string cmdApdu)
         {
             if (card == null)
-                throw new WinSCardException(SCARD_W_REMOVED_CARD,
-                    "The smart card has been removed, so that further communication is not possible.");
+                throw CardRemoved();
             return new RespApdu(card.Transmit(HexEncoding.GetBytes(cmdApdu)));
         }
 
