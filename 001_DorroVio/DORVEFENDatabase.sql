@@ -40,7 +40,13 @@ CREATE TABLE PatientEMR (
     PrenomMere TEXT,
     CommuneResidence_Id INTEGER,
     Site_Id INTEGER,
-    DerniereVisite REAL
+    DerniereVisite REAL,
+    DateNaissance TEXT,
+    Adresse TEXT,
+    Commune_Id INTEGER,
+    DateChargeVirale TEXT,
+    DateRendezVous TEXT,
+    ValeurChargeVirale TEXT
 );
 
 CREATE TABLE PatientDORVEFEN (
@@ -126,7 +132,13 @@ CREATE TABLE PaquetMedicament (
     Ordonnance_ID INTEGER,
     Site_ID INTEGER,
     Statut_ID INTEGER,
-    EstLivreDORVEFEN INTEGER
+    EstLivreDORVEFEN INTEGER,
+    Commentaire TEXT
+);
+
+CREATE TABLE REF_Type_Visite (
+    CODE INTEGER PRIMARY KEY,
+    DESCRIPTION TEXT
 );
 
 CREATE TABLE Parametre (

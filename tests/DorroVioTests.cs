@@ -5,6 +5,7 @@ using DorroVio;
 using DorroVio.DataAccess;
 using DorroVio.Model;
 using DorroVio.Model.Security;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -127,6 +128,16 @@ namespace Tests
             Assert.Equal(new DateTime(2026, 11, 30), patient.DerniereVisite);
             Assert.Equal("Paul", patient.ListeAccompagnateurs.Single().Prenom);
             Assert.Equal("Oui", patient.ListeQuestions.Single().Reponse);
+            Assert.Equal("ST-1001", GlogalConfig.Connection.SearchPatientOrdonnance(501).CodeST);
+        }
+
+        [Fact]
+        public void SyncInAcceptsAPatientWithoutLastVisit()
+        {
+            LocalBase.Create();
+            GlogalConfig.Connection.SynchroniserData(LocalBase.Prescriptions.Replace("'2026/11/30 09:15'", "null"));
+            Assert.Equal(DateTime.MinValue, GlogalConfig.Connection.SearchPatientEMRById(1001).DerniereVisite);
+            Assert.Equal(501, SiteModel.SearchOrdonnanceByCodeSt(1, "ST-1001", 3, 7).ID);
         }
 
         [Fact]
@@ -160,16 +171,52 @@ namespace Tests
         }
 
         [Fact]
+        public void DispenseLineToJson()
+        {
+            LocalBase.Create();
+            LocalBase.Execute("INSERT INTO Medicament (ID, Nom, NomAbrege, Dosage) VALUES (31, 'TLD', 'TLD', '300/300/50 mg')");
+            JObject line = JObject.Parse(JsonConvert.SerializeObject(new DetailDispenseModel(7001, 31, "1 cp/j", 30, 25, 30)));
+            Assert.Equal(30, (int)line["QteCommande"]);
+            Assert.Equal(25, (int)line["QteLivree"]);
+            Assert.Equal(" - TLD", (string)line["ConcatDateIssuedOrdonnanceWithMedicament"]);
+        }
+
+        [Fact]
+        public void SummaryCountsThePrescriptionsOfEachSite()
+        {
+            LocalBase.Create();
+            LocalBase.Execute("INSERT INTO Site (ID, CodeSite, Nom) VALUES (@ID, @Code, @Nom)", new[] { new { ID = 3, Code = "S-003", Nom = "Delmas" }, new { ID = 8, Code = "S-008", Nom = "Carrefour" } });
+            LocalBase.Execute("INSERT INTO PatientEMR (ID, Site_Id) VALUES (@ID, @Site)", new[] { new { ID = 1, Site = 3 }, new { ID = 2, Site = 8 } });
+            LocalBase.Execute("INSERT INTO PatientDORVEFEN (ID, DORVEFEN_Id) VALUES (@ID, 7)", new[] { new { ID = 1 }, new { ID = 2 } });
+            LocalBase.Execute("INSERT INTO Ordonnance (ID, Patient_ID, Statut_ID, TypeOrdonnance_ID) VALUES (@ID, @Patient, @Statut, @Type)", new[]
+            {
+                new { ID = 1, Patient = 1, Statut = 1, Type = 1 },
+                new { ID = 2, Patient = 2, Statut = 1, Type = 1 },
+                new { ID = 3, Patient = 2, Statut = 1, Type = 1 },
+                new { ID = 4, Patient = 2, Statut = 3, Type = 2 }
+            });
+
+            Dictionary<int, SiteModel> sites = DORVEFENModel.SummaryOrdonnanceBySite(7).ToDictionary(s => s.ID);
+            Assert.Equal(1, sites[3].NbreOrdonnanceEnAttente);
+            Assert.Equal(0, sites[3].NbreOrdonnanceLivre);
+            Assert.Equal(2, sites[8].NbreOrdonnanceEnAttente);
+            Assert.Equal(1, sites[8].NbreOrdonnanceLivre);
+        }
+
+        [Fact]
         public void DispenseLoadedByIdKeepsItsIdAndDeliveryDate()
         {
             LocalBase.Create();
             LocalBase.Execute("INSERT INTO Ordonnance (ID, DORVEFEN_ID, Patient_ID, Statut_ID, DateLivraison) VALUES (@ID, 7, 1001, 3, @Date)",
                 new { ID = 502, Date = "2026-12-01" });
+            LocalBase.Execute("INSERT INTO DetailOrdonnance (ID, Ordonnance_Id, Medicament_Id, QteCommande, QteLivree) VALUES (@ID, @Ordonnance, 31, 30, @Livree)",
+                new[] { new { ID = 7101, Ordonnance = 502, Livree = 25 }, new { ID = 502, Ordonnance = 999, Livree = 1 } });
 
             DispenseModel dispense = new DispenseModel(502);
             Assert.Equal(502, dispense.ID);
             Assert.Equal(new DateTime(2026, 12, 1), dispense.DateLivraison);
             Assert.Equal(1001, dispense.Patient_ID);
+            Assert.Equal(25, dispense.ListeDetailsDispenses.Single().QteLivree);
         }
 
         [Fact]
@@ -206,6 +253,19 @@ namespace Tests
 
             Assert.Equal("Marie", GlogalConfig.Connection.SearchPatientEMRByCODESTAndCodeSite("ST-1001", "S-003").Prenom);
             Assert.Null(GlogalConfig.Connection.SearchPatientEMRByCODESTAndCodeSite("ST-1001", "S-004"));
+
+            Assert.Equal(1001, GlogalConfig.Connection.SearchPatientEMRByEMR_ID("EMR-1001").ID);
+            Assert.Equal(new DateTime(2026, 11, 30), GlogalConfig.Connection.SearchPatientEMRByEMR_ID("EMR-1001").DerniereVisite);
+            Assert.Equal(1001, GlogalConfig.Connection.SearchPatientEMRByCODESTAndInstitution("ST-1001", "S-003").ID);
+            Assert.Null(GlogalConfig.Connection.SearchPatientEMRByCODESTAndInstitution("ST-1001", "S-004"));
+        }
+
+        [Fact]
+        public void VisitTypeReadFromTheLocalBase()
+        {
+            LocalBase.Create();
+            LocalBase.Execute("INSERT INTO REF_Type_Visite (CODE, DESCRIPTION) VALUES (3, 'Ordonnances')");
+            Assert.Equal("Ordonnances", new TypeVisiteModel(3).Description);
         }
 
         [Fact]
@@ -250,6 +310,11 @@ namespace Tests
             Assert.True(paquet.EstLivreDORVEFEN);
             Assert.Null(new PaquetMedicamentModel("PQ-9999").CodeBarre);
             Assert.Equal("PQ-0002", GlogalConfig.Connection.Paquet_ListByStatut((int)Enum_StatutPaquetOrdonnance.EnCoursLivraison).Single().CodeBarre);
+
+            PaquetMedicamentModel added = GlogalConfig.Connection.InsertPaquetMedicament(
+                new PaquetMedicamentModel { CodeBarre = "PQ-0003", Ordonnance_ID = 503, Site_ID = 3, Statut_ID = (int)Enum_StatutPaquetOrdonnance.AttenteTag }, "pharmacien");
+            Assert.Equal(503, added.Ordonnance_ID);
+            Assert.Equal(503, new PaquetMedicamentModel("PQ-0003").Ordonnance_ID);
         }
     }
 
@@ -285,6 +350,15 @@ namespace Tests
             Assert.Equal("3 an(s) ", GlogalConfig.STR_CalculateAge(today.AddYears(-3).AddDays(-2)));
             Assert.Equal("2 mois ", GlogalConfig.STR_CalculateAge(today.AddMonths(-2).AddDays(-3)));
             Assert.Equal("5 jours ", GlogalConfig.STR_CalculateAge(DateTime.Now.AddDays(-5).AddHours(-1)));
+        }
+
+        [Fact]
+        public void DisplayTexts()
+        {
+            Assert.Equal("1.05 m", new SignesVitauxFormated { TailleEnM = 1, TailleEnCM = 5 }.Taille);
+            Assert.Equal("1.65 m", new SignesVitauxFormated { TailleEnM = 1, TailleEnCM = 65 }.Taille);
+            Assert.Equal("05/03/2021 - Dr A -  Prochaine visite : 05/06/2021",
+                new VisiteMobile { DateVisite = new DateTime(2021, 3, 5), RealiserPar = "Dr A", ProchainRendezVous = new DateTime(2021, 6, 5) }.ConcatDateVisiteWithTypeVisite);
         }
 
         [Fact]

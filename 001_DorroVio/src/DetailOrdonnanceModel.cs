@@ -64,11 +64,7 @@ namespace DorroVio
                 _Posologie = value;
             }
         }
-        /// <summary>
-        /// In JSON the ordered quantity is named QteLivree, so the derived
-        /// DetailDispenseModel.QteLivree competes for that same name.
-        /// </summary>
-        [JsonProperty("QteLivree", NullValueHandling = NullValueHandling.Ignore)]
+        [JsonProperty("QteCommande", NullValueHandling = NullValueHandling.Ignore)]
         public int QteCommande
         {
             get
@@ -226,7 +222,7 @@ namespace DorroVio
         public string ConcatDateIssuedOrdonnanceWithMedicament {
             
             // Triggers a load of the prescription and a fresh medicine query each time it is read.
-            get { return Ordonnance.DateIssued.ToString("dd/MM/yyyy") + " - " + Medicament.Nom;  }
+            get { return Ordonnance?.DateIssued.ToString("dd/MM/yyyy") + " - " + Medicament.Nom;  }
         }
         /// <summary>
         /// lecture du détail de l'ordonnance à partir de son ID
@@ -261,8 +257,7 @@ namespace DorroVio
         }
 
         /// <summary>
-        /// Duration, quantity and dosage must be filled in. A null Posologie passes this check
-        /// because only the empty string is rejected.
+        /// Duration, quantity and dosage must be filled in.
         /// </summary>
         private void Validation()
         {
@@ -274,7 +269,7 @@ namespace DorroVio
             {
                 throw new Exception("La quantité commandée doit être renseignée pour toutes les lignes selectionnées.");
             }
-            if (_Posologie == "")
+            if (string.IsNullOrEmpty(_Posologie))
             {
                 throw new Exception("La posologie doit être renseignée pour toutes les lignes selectionnées.");
             }

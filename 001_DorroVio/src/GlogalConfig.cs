@@ -83,10 +83,9 @@ namespace DorroVio
         {
             DateTime dateAjd = DateTime.Now;
 
-            // The elapsed ticks are read as a date counted from year 1, so whole years elapsed
-            // equal Year - 1. For example, 400 days gives a Year of 2 and so 1 year.
-            DateTime temp = new DateTime(DateTime.Now.Subtract(dateNaissance).Ticks);
-            int annee = temp.Year - 1;
+            // Whole calendar years elapsed: one less when this year's anniversary is still to come.
+            int annee = dateAjd.Year - dateNaissance.Year;
+            if (dateNaissance.AddYears(annee) > dateAjd) annee--;
 
             DateTime anneeExacte = dateNaissance.AddYears(annee);
             int mois = 0;

@@ -166,6 +166,7 @@ namespace DorroVio
                 if (value == null)
                 {
                     _regime_Id = 0;
+                    _Regime = null;
                     return;
                 }
                 if (_regime_Id != value.ID) { _regime_Id = value.ID; }

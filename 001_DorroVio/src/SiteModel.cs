@@ -89,6 +89,7 @@ namespace DorroVio
                 if (value == null)
                 {
                     _Commune_Id = 0;
+                    _Villes = null;
                 }
                 else
                 {

@@ -728,7 +728,7 @@ namespace DorroVio.DataAccess
 
         public RightModel SearchRightById(long ID)
         {
-            return SelectData<RightModel, dynamic>("dbo.SS_SelectObjectByID", new { ID = ID }, isStoredProcedure: true);
+            return SelectData<RightModel, dynamic>("dbo.SS_SelectRightByID", new { ID = ID }, isStoredProcedure: true);
 
         }
 

@@ -53,9 +53,10 @@ namespace DorroVio.DataAccess
             }
             using (IDbConnection connection = new SqlConnection(ConnectionString))
             {
-                // Dapper buffers by default, so rows are read before the connection is disposed
-                // even though an IEnumerable is returned.
-                return connection.Query<DataTable>(sqlstatement, parameters, commandType: storedProcedure);
+                // The rows are loaded into one table before the connection is disposed.
+                DataTable table = new DataTable();
+                table.Load(connection.ExecuteReader(sqlstatement, parameters, commandType: storedProcedure));
+                return new List<DataTable> { table };
             }
         }
         /// <summary>
@@ -1383,7 +1384,7 @@ namespace DorroVio.DataAccess
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                return 0;
+                throw;
             }
         }
 

@@ -112,8 +112,9 @@ namespace DorroVio.DataAccess
                     // The visit must be created first because its ID is stored on the prescription
                     // as Visite_ID.
                     ordonnance.Visite.TypeVisiteID = 3;
-                    // These inserts run without a transaction, so a failure partway leaves the
-                    // visit or prescription saved without all of its lines.
+                    // The visit, the prescription and its lines are committed together.
+                    connection.Open();
+                    using IDbTransaction transaction = connection.BeginTransaction();
                     var resultVisite = connection.Query<int>("dbo.PS_Visite_ADD",
                     new
                     {
@@ -128,7 +129,7 @@ namespace DorroVio.DataAccess
                         Remarque = ordonnance.Visite.Remarque,
                         EtatFonctionnementID = ordonnance.Visite.EtatFonctionnementID,
                         Createdby = ordonnance.Createdby
-                    },
+                    }, transaction,
                     commandType: CommandType.StoredProcedure);
 
                     ordonnance.VisiteID = resultVisite.First();
@@ -145,7 +146,7 @@ namespace DorroVio.DataAccess
                             Regime_ID = ordonnance.Regime_ID,
                             Visite_ID = ordonnance.VisiteID,
                             Createdby = ordonnance.Createdby
-                        },
+                        }, transaction,
                         commandType: CommandType.StoredProcedure);
 
 
@@ -164,11 +165,12 @@ namespace DorroVio.DataAccess
                                 QteCommande = detail.QteCommande,
                                 Qte = ordonnance.Duree,
                                 Createdby = ordonnance.Createdby
-                            },
+                            }, transaction,
                             commandType: CommandType.StoredProcedure);
                     }
 
                     lastordonnance = resultOrdonnance.First();
+                    transaction.Commit();
                 }
             }
 
@@ -193,11 +195,9 @@ namespace DorroVio.DataAccess
                 " FROM PatientDORVEFEN p " +
                 "Join PatientEMR pe on pe.ID = p.PatientEMR_Id " +
                 "join DORVEFEN d on d.ID = p.DORVEFEN_Id " +
-                "where pe.Site_Id = @ID_Site;";
+                "where p.DORVEFEN_Id = @DORVEFEN_ID;";
 
-            // The value passed as DORVEFEN_ID is matched against the patient's EMR site, not against
-            // the DORVEFEN table.
-            return LoadData<PatientDORVEFENModel, object>(sqlstatement, new { ID_Site = DORVEFEN_ID }, false);
+            return LoadData<PatientDORVEFENModel, object>(sqlstatement, new { DORVEFEN_ID = DORVEFEN_ID }, false);
         }
 
         public PatientDORVEFENModel GetPatientDORVEFEN(long Patient_Id)

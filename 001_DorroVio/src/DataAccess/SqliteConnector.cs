@@ -108,12 +108,12 @@ namespace DorroVio.DataAccess
         public List<SiteModel> GetSummaryOrdonnanceBySite(int Id_DORVEFEN)
         {
             string sqlstatement;
-            // Both subqueries aggregate without GROUP BY, so each yields at most one row.
+            // Each subquery counts the prescriptions of every site.
             sqlstatement = "select S.ID,  S.Nom,  S.CodeSite,   S.Commune_Id, a.NbreOrdonnanceEnAttente, b.NbreOrdonnanceLivre " +
 "from Site S left join (SELECT pe.Site_Id, count(o.ID) as NbreOrdonnanceEnAttente FROM Ordonnance o join PatientDORVEFEN p on p.ID = o.Patient_ID " +
-                        "join PatientEMR pe on pe.ID = p.ID WHERE o.Statut_ID = 1 and o.TypeOrdonnance_ID = 1) a on a.Site_Id = s.ID " +
+                        "join PatientEMR pe on pe.ID = p.ID WHERE o.Statut_ID = 1 and o.TypeOrdonnance_ID = 1 group by pe.Site_Id) a on a.Site_Id = s.ID " +
 "left join (SELECT pe.Site_Id, count(o.ID) as NbreOrdonnanceLivre FROM Ordonnance o join PatientDORVEFEN p on p.ID = o.Patient_Id " +
-            "join PatientEMR pe on pe.ID = p.ID where o.Statut_ID = 3 and o.TypeOrdonnance_ID = 2) b on b.Site_Id = s.ID " +
+            "join PatientEMR pe on pe.ID = p.ID where o.Statut_ID = 3 and o.TypeOrdonnance_ID = 2 group by pe.Site_Id) b on b.Site_Id = s.ID " +
 "group by s.ID, s.Nom, s.CodeSite, s.Commune_Id";
 
             return this.LoadData<SiteModel, object>(sqlstatement, new { Id_DORVEFEN = Id_DORVEFEN });
@@ -146,15 +146,14 @@ namespace DorroVio.DataAccess
         public DispenseModel SearchDispenseById(long ID)
         {
             string sqlstatement;
-            // The details are loaded by matching DetailOrdonnance.ID to the prescription ID, not
-            // by Ordonnance_Id.
+            // The details are the lines whose Ordonnance_Id is the prescription ID.
             sqlstatement = "SELECT  ID,   DORVEFEN_ID,  Patient_ID,   Duree, date(DateIssued),  Statut_ID,Dispense_ID,DateLivraison FROM Ordonnance WHERE ID = @ID";
             DispenseModel dispense = this.SelectData<DispenseModel, dynamic>(sqlstatement, new { ID = ID });
             if (dispense != null)
             {
                 long Id_Dispense = dispense.ID;
                 sqlstatement = "SELECT ID, Ordonnance_Id,Dispense_Id,Medicament_Id,Posologie,QteCommande,QteLivree " +
-                                "FROM DetailOrdonnance WHERE ID = @Id_Dispense";
+                                "FROM DetailOrdonnance WHERE Ordonnance_Id = @Id_Dispense";
                 dispense.ListeDetailsDispenses = this.LoadData<DetailDispenseModel, dynamic>(sqlstatement, new { Id_Dispense = Id_Dispense });
             }
             return dispense;
@@ -166,8 +165,7 @@ namespace DorroVio.DataAccess
         public MedicamentModel SearchMedicamentById(long ID)
         {
             string sqlstatement;
-            // The category is a fixed literal, not read from the table.
-            sqlstatement = "SELECT ID,Nom,NomAbrege,'ARV' as Categorie,Dosage FROM Medicament WHERE ID = @ID";
+            sqlstatement = "SELECT ID,Nom,NomAbrege,Categorie_Id,Dosage FROM Medicament WHERE ID = @ID";
             MedicamentModel Medicament = this.SelectData<MedicamentModel, dynamic>(sqlstatement, new { ID = ID });
             return Medicament;
         }
@@ -194,7 +192,11 @@ namespace DorroVio.DataAccess
         /// </summary>
         public PatientDORVEFENModel SearchPatientOrdonnance(long Id_Ordonnance)
         {
-            PatientDORVEFENModel patientDORVEFEN = this.SelectData<PatientDORVEFENModel, dynamic>("dbo.PS_SelectPatientForOrdonnance", new { Id_Ordonnance = Id_Ordonnance });
+            string sqlstatement;
+            sqlstatement = "SELECT  p.ID, pe.EMR_ID, pe.Nom, pe.Prenom, pe.CodeST, pe.Telephone, pe.PrenomMere, " +
+                            "date(pe.DerniereVisite) as DerniereVisite , pe.Site_Id, p.DORVEFEN_Id, date(p.Date_EnrollementDORVEFEN) as Date_EnrollementDORVEFEN,  p.Statut_Id, p.SmartCardTag " +
+                            "FROM Ordonnance o join PatientDORVEFEN p on p.ID = o.Patient_ID join PatientEMR pe on pe.ID = p.ID WHERE o.ID = @Id_Ordonnance";
+            PatientDORVEFENModel patientDORVEFEN = this.SelectData<PatientDORVEFENModel, dynamic>(sqlstatement, new { Id_Ordonnance = Id_Ordonnance });
             return patientDORVEFEN;
         }
 
@@ -302,9 +304,9 @@ namespace DorroVio.DataAccess
         public PatientEMRModel SearchPatientEMRByEMR_ID(string EMR_ID)
         {
             string sqlstatement;
-            sqlstatement = "SELECT  ID,  EMR_ID,  Nom,  Prenom, DateNaissance, CodeST,  Telephone,  PrenomMere,  Site_Id, DerniereVisite" +
+            sqlstatement = "SELECT  ID,  EMR_ID,  Nom,  Prenom, DateNaissance, CodeST,  Telephone,  PrenomMere,  Site_Id, date(DerniereVisite) as DerniereVisite" +
                             ",Adresse,CommuneResidence_Id, Commune_Id, Adresse, DateChargeVirale, DateRendezVous, ValeurChargeVirale " +
-                            "FROM[dbo].[PatientEMR] " +
+                            "FROM PatientEMR " +
                             "WHERE[EMR_ID] = @EMR_ID";
 
             PatientEMRModel patientEMR = this.SelectData<PatientEMRModel, dynamic>(sqlstatement, new { EMR_ID = EMR_ID });
@@ -319,9 +321,9 @@ namespace DorroVio.DataAccess
         {
             string sqlstatement;
 
-            sqlstatement = "SELECT  ID,  EMR_ID,  Nom,  Prenom, DateNaissance, CodeST,  Telephone,  PrenomMere,  Site_Id, DerniereVisite" +
+            sqlstatement = "SELECT  ID,  EMR_ID,  Nom,  Prenom, DateNaissance, CodeST,  Telephone,  PrenomMere,  Site_Id, date(DerniereVisite) as DerniereVisite" +
                             ",Adresse,CommuneResidence_Id, Commune_Id, Adresse, DateChargeVirale, DateRendezVous, ValeurChargeVirale " +
-                            "FROM[dbo].[PatientEMR] " +
+                            "FROM PatientEMR " +
                             "WHERE[CodeSt] = @CodeST";
             PatientEMRModel patientEMR = this.SelectData<PatientEMRModel, dynamic>(sqlstatement, new { CodeST = CodeST });
             return patientEMR;
@@ -335,10 +337,10 @@ namespace DorroVio.DataAccess
         {
             string sqlstatement;
 
-            sqlstatement = "SELECT  ID,  EMR_ID,  Nom,  Prenom, DateNaissance, CodeST,  Telephone,  PrenomMere,  Site_Id, DerniereVisite" +
-                            ",Adresse,CommuneResidence_Id, Commune_Id, Adresse, DateChargeVirale, DateRendezVous, ValeurChargeVirale " +
-                            "FROM[dbo].[PatientEMR] " +
-                            "WHERE[CodeSt] = @CodeST";
+            sqlstatement = "SELECT  p.ID,  EMR_ID,  p.Nom,  Prenom, DateNaissance, CodeST,  Telephone,  PrenomMere,  Site_Id, date(DerniereVisite) as DerniereVisite" +
+                            ",Adresse,CommuneResidence_Id, p.Commune_Id, Adresse, DateChargeVirale, DateRendezVous, ValeurChargeVirale " +
+                            "FROM PatientEMR p join Site s on s.ID = p.Site_Id " +
+                            "WHERE[CodeSt] = @CodeST and s.CodeSite = @CodeSite";
             PatientEMRModel patientEMR = this.SelectData<PatientEMRModel, dynamic>(sqlstatement, new { CodeST = CodeST, CodeSite = CodeSite });
             return patientEMR;
         }
@@ -378,8 +380,8 @@ namespace DorroVio.DataAccess
         public TypeVisiteModel SearchTypeVisiteById(int ID)
         {
             string sqlstatement;
-            sqlstatement = "SELECT  CODE,  [DESCRIPTION] FROM[dbo].[REF_Type_Visite] WHERE[CODE] = @ID; ";
-            TypeVisiteModel typevisite = this.SelectData<TypeVisiteModel, dynamic>(sqlstatement, new { ID = ID }, true);
+            sqlstatement = "SELECT  CODE,  [DESCRIPTION] FROM REF_Type_Visite WHERE[CODE] = @ID; ";
+            TypeVisiteModel typevisite = this.SelectData<TypeVisiteModel, dynamic>(sqlstatement, new { ID = ID });
             return typevisite;
         }
 
@@ -1061,16 +1063,14 @@ namespace DorroVio.DataAccess
                             parameters.Add("@Site_Id", null);
                         parameters.Add("@Telephone", (string)jPEMR["Telephone"] != null ? (string)jPEMR["Telephone"] : null);
                         parameters.Add("@PrenomMere", (string)jPEMR["PrenomMere"] != null ? (string)jPEMR["PrenomMere"] : null);
-                        // This tests only whether the key exists. A key that is present with a
-                        // null value still reaches the cast and Substring.
-                        if (jPEMR.ContainsKey("DerniereVisite"))
+                        // A missing or null last visit is stored as null.
+                        if ((string)jPEMR["DerniereVisite"] != null)
                         {
                             double DerniereVisite;
                             // Only the first 10 characters are kept, so any time part is dropped,
                             // and slashes become hyphens ("2021/03/15 08:00" becomes
-                            // "2021-03-15"). A value shorter than 10 characters makes Substring
-                            // throw, which aborts the whole synchronisation transaction.
-                            DateTime dt = DateTime.Parse(((string)jPEMR["DerniereVisite"]).Substring(0, 10).Replace("/","-"));
+                            // "2021-03-15"). A shorter value is read whole.
+                            DateTime dt = DateTime.Parse(((string)jPEMR["DerniereVisite"]).Substring(0, Math.Min(10, ((string)jPEMR["DerniereVisite"]).Length)).Replace("/","-"));
                             // Adding 2415018.5 turns the OLE Automation date into a Julian day
                             // number, because the OADate zero point (1899-12-30 at midnight) is
                             // Julian day 2415018.5. SQLite's date() reads a real value as a Julian
@@ -1319,19 +1319,21 @@ namespace DorroVio.DataAccess
 
         public PaquetMedicamentModel InsertPaquetMedicament(PaquetMedicamentModel paquet, string Createdby)
         {
-            using (IDbConnection connection = new SqlConnection(ConnectionString))
+            using (IDbConnection connection = new SqliteConnection(ConnectionString))
             {
-                PaquetMedicamentModel p = connection.QuerySingle<PaquetMedicamentModel>("dbo.PS_PaquetMedicament_ADD",
-                   new { paquet.CodeBarre, paquet.Ordonnance_ID, paquet.Statut_ID, paquet.EstLivreDORVEFEN, paquet.Site_ID, paquet.Commentaire, Createdby = Createdby }, null, null, CommandType.StoredProcedure);
+                paquet = connection.QuerySingle<PaquetMedicamentModel>("INSERT INTO PaquetMedicament (CodeBarre, Ordonnance_ID, Statut_ID, EstLivreDORVEFEN, Site_ID, Commentaire) " +
+                   "VALUES (@CodeBarre, @Ordonnance_ID, @Statut_ID, @EstLivreDORVEFEN, @Site_ID, @Commentaire) RETURNING CodeBarre, Ordonnance_ID, Site_ID, Statut_ID, EstLivreDORVEFEN, Commentaire",
+                   new { paquet.CodeBarre, paquet.Ordonnance_ID, paquet.Statut_ID, paquet.EstLivreDORVEFEN, paquet.Site_ID, paquet.Commentaire, Createdby = Createdby }, null, null, CommandType.Text);
             }
             return paquet;
         }
         public PaquetMedicamentModel UpdatePaquetMedicament(PaquetMedicamentModel paquet, string Createdby)
         {
-            using (IDbConnection connection = new SqlConnection(ConnectionString))
+            using (IDbConnection connection = new SqliteConnection(ConnectionString))
             {
-                // The barcode on the model is replaced by the value the procedure returns.
-                paquet.CodeBarre = connection.QuerySingle<string>("dbo.PS_PaquetMedicament_Update", new { paquet.CodeBarre, paquet.Ordonnance_ID, paquet.Statut_ID, paquet.EstLivreDORVEFEN, paquet.Site_ID, paquet.Commentaire, Createdby = Createdby }, null, null, CommandType.StoredProcedure);
+                // The barcode on the model is replaced by the value the update returns.
+                paquet.CodeBarre = connection.QuerySingle<string>("UPDATE PaquetMedicament SET Ordonnance_ID = @Ordonnance_ID, Statut_ID = @Statut_ID, EstLivreDORVEFEN = @EstLivreDORVEFEN, Site_ID = @Site_ID, Commentaire = @Commentaire " +
+                    "WHERE CodeBarre = @CodeBarre RETURNING CodeBarre", new { paquet.CodeBarre, paquet.Ordonnance_ID, paquet.Statut_ID, paquet.EstLivreDORVEFEN, paquet.Site_ID, paquet.Commentaire, Createdby = Createdby }, null, null, CommandType.Text);
             }
             return paquet;
         }

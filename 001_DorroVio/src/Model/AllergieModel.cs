@@ -172,9 +172,6 @@ namespace DorroVio.Model
             }
 
         }
-        /// <summary>
-        /// VisiteID is not copied from the loaded row, so it stays at its previous value.
-        /// </summary>
         public void Read(long ID)
         {
 
@@ -185,7 +182,7 @@ namespace DorroVio.Model
                 _allergie_id = allergie.Allergie_ID;
                 _EMR_ID = allergie.EMR_ID;
                 _dateDebutAllergie = allergie.DateDebutAllergie;
-               
+                _visiteID = allergie.VisiteID;
 
             }
 

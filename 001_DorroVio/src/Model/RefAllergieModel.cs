@@ -86,6 +86,7 @@ namespace DorroVio.Model
                 if (value == null)
                 {
                     _typeAllergie_id = 0;
+                    _typeAllergie = null;
                 }
                 else
                 {

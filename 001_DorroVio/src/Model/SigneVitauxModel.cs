@@ -199,14 +199,14 @@ namespace DorroVio.Model
         #endregion
 
         /// <summary>
-        /// Throws on a zero temperature or zero weight. The empty-string checks can never trigger,
+        /// Throws on a temperature or weight that is zero or less. The empty-string checks can never trigger,
         /// because a decimal never formats to an empty string. Height is not checked for zero.
         /// </summary>
         private void Validation()
         {
             if (_temperature.ToString() == "") throw new Exception("La température pas renseignée.");
-            if (_temperature == 0) throw new Exception("La température doit être supérieur à zéro.");
+            if (_temperature <= 0) throw new Exception("La température doit être supérieur à zéro.");
             if (_poids.ToString() == "") throw new Exception("Le poids n'est pas renseigné.");
-            if (_poids == 0) throw new Exception("Le poids doit être supérieur à zéro.");           
+            if (_poids <= 0) throw new Exception("Le poids doit être supérieur à zéro.");           
             if (_tailleEnM.ToString() == "" || _tailleEnCM.ToString() == "") throw new Exception("La taille n'est pas renseigné.");          } }
 }

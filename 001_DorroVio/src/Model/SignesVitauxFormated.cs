@@ -9,10 +9,10 @@ namespace DorroVio.Model
     {
 
         /// <summary>
-        /// Joins the two parts with a dot. For example 1 and 65 give "1.65 m", but 1 and 5 give
-        /// "1.5 m", not 1.05.
+        /// Joins the two parts with a dot, the centimetres on two digits. For example 1 and 65 give
+        /// "1.65 m", and 1 and 5 give "1.05 m".
         /// </summary>
-        public string Taille => string.Format("{0}.{1} m", TailleEnM, TailleEnCM);
+        public string Taille => string.Format("{0}.{1:00} m", TailleEnM, TailleEnCM);
         public string PoidsFormated
         {
             get

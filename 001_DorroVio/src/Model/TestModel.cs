@@ -156,9 +156,9 @@ namespace DorroVio.Model
 
         public string ConcatDateTestWithTypeTest
         {
-            // Throws when RefTypeTest is null, which happens whenever TypeTestID is 0 or the
-            // cached lookup finds no row. Example output: "05/03/2021 - Glucose/ Normal( 5.4 )".
-            get { return DateTest.ToString("dd/MM/yyyy") + " - " + RefTypeTest.Description + "/ " + Resultat + "( " + Valeur + " )"; }
+            // The type is left empty when RefTypeTest is null. Example output:
+            // "05/03/2021 - Glucose/ Normal( 5.4 )".
+            get { return DateTest.ToString("dd/MM/yyyy") + " - " + RefTypeTest?.Description + "/ " + Resultat + "( " + Valeur + " )"; }
         }
 
         public int SpecimenID

@@ -349,14 +349,13 @@ namespace DorroVio.Model
         }
 
         /// <summary>
-        /// Serialized with the visit, so writing JSON throws when RefTypeVisite is null, that is
-        /// when TypeVisiteID is 0. Example output: "05/03/2021 - Dupont - Suivi Prochaine visite :
-        /// 05/06/2021".
+        /// Serialized with the visit; the type is left empty when TypeVisiteID is 0. Example output:
+        /// "05/03/2021 - Dupont - Suivi Prochaine visite : 05/06/2021".
         /// </summary>
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]
         public string ConcatDateVisiteWithTypeVisite
         {
-            get { return DateVisite.ToString("dd/MM/yyyy") + " - " + RealiserPar + " - " + RefTypeVisite.Description + " Prochaine visite : " + ProchainRendezVous.ToString("dd/MM/yyyy"); }
+            get { return DateVisite.ToString("dd/MM/yyyy") + " - " + RealiserPar + " - " + RefTypeVisite?.Description + " Prochaine visite : " + ProchainRendezVous.ToString("dd/MM/yyyy"); }
         }
 
         [JsonProperty(NullValueHandling = NullValueHandling.Ignore)]

@@ -364,7 +364,7 @@ namespace DorroVio.Model
             {
                 throw new Exception("La date visite n'est pas renseignée.");
             }
-            if(this._realiserPar == "")
+            if(string.IsNullOrEmpty(this._realiserPar))
             {
                 throw new Exception("Le champ << Réaliser par >> n'est pas renseigné.");
             }
