@@ -42,6 +42,8 @@ namespace Tests
             Assert.True(a == new DesFireResponse(new byte[] { 0x00, 0x01, 0x02 }));
             Assert.True(a.Equals(new DesFireResponse("00 01 02")));
             Assert.True(a != new DesFireResponse("00 01 03"));
+            Assert.True(a != new DesFireResponse("00 01"));
+            Assert.True(new DesFireResponse("00 01") != a);
             Assert.False(a == null);
             Assert.False(a.Equals("00 01 02"));
         }

@@ -172,12 +172,15 @@ namespace TELSALIA.DesFireUtil
         }
         
         /// <summary>
-        /// Hashes the array reference, so two responses that compare equal with separate arrays can
-        /// still give different hash codes.
+        /// Hashes the bytes of the stored array, so responses that compare equal give the same hash
+        /// code; an empty reply gives 0.
         /// </summary>
         public override int GetHashCode()
         {
-            return baResp.GetHashCode();
+            int hash = 0;
+            if (baResp != null)
+                foreach (byte b in baResp) hash = hash * 31 + b;
+            return hash;
         }
         
         public override bool Equals(object obj)
@@ -230,8 +233,9 @@ namespace TELSALIA.DesFireUtil
             if ((a == null) || (b == null))
                 return false;
         
-            // Only the shorter length is compared, so a reply that is a prefix of another counts
-            // as equal; for {0x00} and {0x00, 0x01} this returns true.
+            // Replies of different lengths differ; for {0x00} and {0x00, 0x01} this returns false.
+            if (a.Length != b.Length)
+                return false;
             int size = Math.Min(a.Length, b.Length);
             for (int i = 0; i < size; i++)
             {
