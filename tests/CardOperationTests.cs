@@ -10,8 +10,6 @@ namespace Tests
     [Collection("CardOperation")]
     public class CardOperationTests
     {
-        private const string FormattedTrailer = "D3 F7 D3 F7 D3 F7 7F 07 88 40 FF FF 7F 7F FF FF";
-
         private static void PutOnReader(MifareClassicCard card)
         {
             SimulatedReader.Attached = true;
@@ -95,13 +93,25 @@ namespace Tests
         }
 
         [Fact]
-        public void Formattage4KNeedsTheFormattedKey()
+        public void Blank4KCardFormattedThenLongMessageWrittenAndReadBack()
         {
-            PutOnReader(new MifareClassicCard(true, FormattedTrailer));
-            Assert.Equal(Reponse.SuccesFormattage, CardOperation.Formattage4K());
-
             PutOnReader(new MifareClassicCard(true));
-            Assert.Equal(Reponse.EchecAuthentification, CardOperation.Formattage4K());
+            Assert.Equal(Reponse.BesoinDeFormattage, CardOperation.testCard());
+            Assert.Equal(Reponse.SuccesFormattage, CardOperation.Formattage4K());
+            Assert.Equal(Reponse.SuccesAuthentification, CardOperation.testCard());
+
+            // 2000 bytes: the three-byte TLV length, and steps past the 31 small sectors.
+            NdefMessage message = new NdefMessage();
+            message.Add(new NdefRecord
+            {
+                TypeNameFormat = TypeNameFormatType.Mime,
+                Type = Encoding.ASCII.GetBytes("application/octet-stream"),
+                Payload = Enumerable.Range(0, 2000).Select(i => (byte)(i * 7)).ToArray()
+            });
+            Assert.Equal(Reponse.SuccesEcriture, CardOperation.WriteTag(message));
+            NdefMessage readBack;
+            Assert.Equal(Reponse.SuccesLecture, CardOperation.Read(out readBack));
+            Assert.Equal(message.ToByteArray(), readBack.ToByteArray());
         }
     }
 }

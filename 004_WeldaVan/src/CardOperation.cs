@@ -156,9 +156,8 @@ namespace WeldaVan
         public static Reponse Formattage4K()
         {
 
-            // Formattage4K authenticates with the key that Formattage writes into the trailers, so
-            // it only works on a card that already has those trailers.
-            Reponse resp = Authentification(1, "FF FF 7F 7F FF FF", MFKeyType.TypeB);
+            // Like Formattage, a blank card answers to the all-FF key that testCard tries.
+            Reponse resp = Authentification(1, "FF FF FF FF FF FF", MFKeyType.TypeB);
             if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
             if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
             //Blocs types de NFC mobile
@@ -168,7 +167,7 @@ namespace WeldaVan
             string data = "14 01 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1";
             string command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
             if (reader.Exchange(command).SW1SW2 != 0x9000 )return Reponse.EchecEcriture;
-            resp = Authentification(2, "FF FF 7F 7F FF FF", MFKeyType.TypeB);
+            resp = Authentification(2, "FF FF FF FF FF FF", MFKeyType.TypeB);
             if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
             if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
 
@@ -179,7 +178,7 @@ namespace WeldaVan
             data = "03 E1 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1";
             command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
             if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
-            resp = Authentification(3, "FF FF 7F 7F FF FF", MFKeyType.TypeB);
+            resp = Authentification(3, "FF FF FF FF FF FF", MFKeyType.TypeB);
             if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
             if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
 
@@ -194,7 +193,7 @@ namespace WeldaVan
             for (int i = 1; i <= 39; i++)
             {
                 blockIndex = string.Format("{0:X2}", sector);
-                resp = Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF 7F 7F FF FF", MFKeyType.TypeB);
+                resp = Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF FF FF FF FF", MFKeyType.TypeB);
                 if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
                 if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
 
@@ -266,8 +265,9 @@ namespace WeldaVan
                 for (int k = 0; k < chance; k++)
                 {
                     // Block number is k + 4 * i, so step 1 writes blocks 4, 5 and 6, step 2 writes
-                    // 8, 9 and 10, skipping every fourth block.
-                    blockIndex = string.Format("{0:X2}", k + 4 * i);
+                    // 8, 9 and 10, skipping every fourth block. From step 32 on, the 16-block
+                    // sectors of a 4K card start at block 128.
+                    blockIndex = string.Format("{0:X2}", (i < 32) ? k + 4 * i : 128 + 16 * (i - 32) + k);
                     Reponse resp = Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF 7F 7F FF FF", MFKeyType.TypeB);
                     if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
                     if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
@@ -316,27 +316,32 @@ namespace WeldaVan
             string command = prefixCommand + " " + blockIndex + " " + blockLength;
             RespApdu res = reader.Exchange(command);
             if (res.SW1SW2 != 0x9000) return Reponse.EchecLecture;
-            // Byte 3 of block 4 is the one-byte TLV length, so this only holds the true length
-            // when the header written by WriteTag used the short form.
+            // Byte 3 of block 4 is the one-byte TLV length; FF there announces the three-byte form
+            // that WriteTag uses from 255 bytes on, with the length in bytes 4 and 5.
             int payloadLength = res.Data.ElementAt(3);
-            int nbrBlocs;
-            if (payloadLength < 1488)
+            int headerLength = 4;
+            if (payloadLength == 0xff)
             {
-                nbrBlocs = (int)Math.Ceiling((double)payloadLength / 48);
+                payloadLength = res.Data.ElementAt(4) << 8 | res.Data.ElementAt(5);
+                headerLength = 6;
+            }
+            int nbrBlocs;
+            if (payloadLength + headerLength < 1488)
+            {
+                nbrBlocs = (int)Math.Ceiling((double)(payloadLength + headerLength) / 48);
             }
             else
             {
-                nbrBlocs = 31 + (int)Math.Ceiling((double)(payloadLength - 1488) / 240);
+                nbrBlocs = 31 + (int)Math.Ceiling((double)(payloadLength + headerLength - 1488) / 240);
             }
             List<byte> allData = new List<byte>();
-            // Reads a fixed 10 steps of blocks 4i to 4i+2, which is 480 bytes in all, whatever
-            // nbrBlocs works out to.
-            for (int i = 1; i <=10; i++)
+            // Reads nbrBlocs steps of blocks, the same blocks that WriteTag writes.
+            for (int i = 1; i <= nbrBlocs; i++)
             {
                 int block = (i < 32) ? 2 : 14;
                 for (int j = 0; j <= block; j++)
                 {
-                    blockIndex = string.Format("{0:X2}", j + 4 * i);
+                    blockIndex = string.Format("{0:X2}", (i < 32) ? j + 4 * i : 128 + 16 * (i - 32) + j);
                     if (Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF 7F 7F FF FF", MFKeyType.TypeB) == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
                     command = "FF B0 00 " + blockIndex + " 10";
                     res = reader.Exchange(command);
@@ -344,9 +349,9 @@ namespace WeldaVan
                     allData.AddRange(res.Data);
                 }
             }
-            // The first 4 bytes are the 00 00 03 length header that WriteTag puts in front of the
-            // message, so they are skipped before taking payloadLength bytes.
-            msg = NdefMessage.FromByteArray(allData.ToArray().Skip(4).ToArray().Take(payloadLength).ToArray());
+            // The length header that WriteTag puts in front of the message (00 00 03 and the
+            // length) is skipped before taking payloadLength bytes.
+            msg = NdefMessage.FromByteArray(allData.ToArray().Skip(headerLength).ToArray().Take(payloadLength).ToArray());
             return Reponse.SuccesLecture;
         }
         /// <summary>
@@ -356,7 +361,7 @@ namespace WeldaVan
         /// </summary>
         public static Reponse testCard() 
         {
-            if (Authentification(4, "FF FF 7F 7F FF FF", MFKeyType.TypeB) == Reponse.EchecAuthentification)
+            if (Authentification(4, "FF FF 7F 7F FF FF", MFKeyType.TypeB) != Reponse.SuccesAuthentification)
             {
                 if(Authentification(4, "FF FF FF FF FF FF", MFKeyType.TypeB) == Reponse.SuccesAuthentification)
                 {
