@@ -132,6 +132,8 @@ namespace TELSALIA.ISO14443_Reader
             // entities.
             readerSettings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
             readerSettings.XmlResolver = null;
+            // Disposing the reader closes the file, also when the content does not deserialize.
+            readerSettings.CloseInput = true;
             using (System.Xml.XmlReader reader = System.Xml.XmlReader.Create(fileStream, readerSettings))
             {
                 keys = (MifareClassicKey[])serializer.Deserialize(reader);
