@@ -236,8 +236,7 @@ namespace TELSALIA.DesFireUtil
             // Replies of different lengths differ; for {0x00} and {0x00, 0x01} this returns false.
             if (a.Length != b.Length)
                 return false;
-            int size = Math.Min(a.Length, b.Length);
-            for (int i = 0; i < size; i++)
+            for (int i = 0; i < a.Length; i++)
             {
                 if (a[i] != b[i])
                     return false;

@@ -264,10 +264,7 @@ namespace WeldaVan
                 int chance = (i < 32) ? 3 : 15;
                 for (int k = 0; k < chance; k++)
                 {
-                    // Block number is k + 4 * i, so step 1 writes blocks 4, 5 and 6, step 2 writes
-                    // 8, 9 and 10, skipping every fourth block. From step 32 on, the 16-block
-                    // sectors of a 4K card start at block 128.
-                    blockIndex = string.Format("{0:X2}", (i < 32) ? k + 4 * i : 128 + 16 * (i - 32) + k);
+                    blockIndex = string.Format("{0:X2}", DataBlock(i, k));
                     Reponse resp = Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF 7F 7F FF FF", MFKeyType.TypeB);
                     if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
                     if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
@@ -341,7 +338,7 @@ namespace WeldaVan
                 int block = (i < 32) ? 2 : 14;
                 for (int j = 0; j <= block; j++)
                 {
-                    blockIndex = string.Format("{0:X2}", (i < 32) ? j + 4 * i : 128 + 16 * (i - 32) + j);
+                    blockIndex = string.Format("{0:X2}", DataBlock(i, j));
                     if (Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF 7F 7F FF FF", MFKeyType.TypeB) == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
                     command = "FF B0 00 " + blockIndex + " 10";
                     res = reader.Exchange(command);
@@ -403,5 +400,15 @@ namespace WeldaVan
             isInitialized = false;
         }
         #endregion
+
+        /// <summary>
+        /// The card block that WriteTag and Read use for data block k of sector step i. Block
+        /// number is k + 4 * i, so step 1 uses blocks 4, 5 and 6, step 2 uses 8, 9 and 10, skipping
+        /// every fourth block. From step 32 on, the 16-block sectors of a 4K card start at block 128.
+        /// </summary>
+        private static int DataBlock(int i, int k)
+        {
+            return (i < 32) ? k + 4 * i : 128 + 16 * (i - 32) + k;
+        }
     }
 }

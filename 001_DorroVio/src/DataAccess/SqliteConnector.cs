@@ -346,18 +346,13 @@ namespace DorroVio.DataAccess
         }
 
         /// <summary>
-        /// Method SearchPatientEMRByCODESTAndCodeSite
+        /// Method SearchPatientEMRByCODESTAndCodeSite: in the local base the institution is the
+        /// site's code, so this is the look-up by code ST and institution.
         /// </summary>
         /// <returns>PatientEMR Model</returns>
         public PatientEMRModel SearchPatientEMRByCODESTAndCodeSite(string CodeST, string CodeSite)
         {
-            string sqlstatement;
-            sqlstatement = "SELECT " +
-                " p.ID,  p.EMR_ID,  p.Nom,  p.Prenom,  p.CodeST,  p.Telephone,  p.PrenomMere,  p.Site_Id, date(p.DerniereVisite) as DerniereVisite " +
-                "FROM PatientEMR p join Site s on s.ID = p.Site_Id " +
-                "WHERE p.CodeST = @CodeST and s.CodeSite = @CodeSite";
-            PatientEMRModel patientEMR = this.SelectData<PatientEMRModel, dynamic>(sqlstatement, new { CodeST = CodeST, CodeSite = CodeSite });
-            return patientEMR;
+            return SearchPatientEMRByCODESTAndInstitution(CodeST, CodeSite);
         }
 
         /// <summary>
@@ -1064,13 +1059,14 @@ namespace DorroVio.DataAccess
                         parameters.Add("@Telephone", (string)jPEMR["Telephone"] != null ? (string)jPEMR["Telephone"] : null);
                         parameters.Add("@PrenomMere", (string)jPEMR["PrenomMere"] != null ? (string)jPEMR["PrenomMere"] : null);
                         // A missing or null last visit is stored as null.
-                        if ((string)jPEMR["DerniereVisite"] != null)
+                        string derniereVisiteTexte = (string)jPEMR["DerniereVisite"];
+                        if (derniereVisiteTexte != null)
                         {
                             double DerniereVisite;
                             // Only the first 10 characters are kept, so any time part is dropped,
                             // and slashes become hyphens ("2021/03/15 08:00" becomes
                             // "2021-03-15"). A shorter value is read whole.
-                            DateTime dt = DateTime.Parse(((string)jPEMR["DerniereVisite"]).Substring(0, Math.Min(10, ((string)jPEMR["DerniereVisite"]).Length)).Replace("/","-"));
+                            DateTime dt = DateTime.Parse(derniereVisiteTexte.Substring(0, Math.Min(10, derniereVisiteTexte.Length)).Replace("/","-"));
                             // Adding 2415018.5 turns the OLE Automation date into a Julian day
                             // number, because the OADate zero point (1899-12-30 at midnight) is
                             // Julian day 2415018.5. SQLite's date() reads a real value as a Julian
