@@ -91,14 +91,14 @@ namespace TELSALIA.DesFireUtil
                 {
                     // Data skips the leading status byte; for a length of 5 it holds the 4 bytes
                     // at indexes 1 to 4.
-                    baData = new byte[respLength - 1];  
+                    baData = new byte[respLength - STATUS_LENGTH];  
 
                     // Only the first length bytes are read, so a length shorter than the array
                     // ignores trailing bytes, and a length longer than the array throws
                     // IndexOutOfRangeException.
-                    for (int i = 0; i < respLength-1; i++)
+                    for (int i = 0; i < respLength - STATUS_LENGTH; i++)
                     {
-                        baData[i] = cardResponse[i + 1];
+                        baData[i] = cardResponse[i + STATUS_LENGTH];
                     }
                 }
                 cardStatus = cardResponse[0];

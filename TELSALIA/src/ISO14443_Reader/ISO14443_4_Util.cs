@@ -8,7 +8,7 @@ namespace TELSALIA.ISO14443_Reader
         /// </summary>
         public static string GetBaudrateString(DivisorInteger value)
         {
-            if ((byte)value == (byte)DivisorInteger.Baud_106K)
+            if (value == DivisorInteger.Baud_106K)
                 return ("106 kbit/s");
             if (value == DivisorInteger.Baud_212K)
                 return ("212 kbit/s");

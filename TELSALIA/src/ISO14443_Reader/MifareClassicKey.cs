@@ -67,7 +67,7 @@ namespace TELSALIA.ISO14443_Reader
         /// </summary>
         public MifareClassicKeys()
         {
-            keys = new MifareClassicKey[40];
+            keys = new MifareClassicKey[MF_SECTORS];
 
             for (int i = 0 ; i < MF_SECTORS ; i++)
             {
