@@ -116,7 +116,7 @@ namespace WeldaVan
             blockLength = "10";
             data = "03 E1 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1";
             command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
-            if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+            if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
             resp = Authentification(3, "FF FF FF FF FF FF", MFKeyType.TypeB);
             if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
             if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
@@ -128,12 +128,12 @@ namespace WeldaVan
             // cards.
             data = "A0 A1 A2 A3 A4 A5 78 77 88 C1 FF FF 7F 7F FF FF";
             command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
-            if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+            if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
             ///Sectors 1 to 15
-            int sector = 7;
+            int trailerBlock = 7;
             for (int i = 1; i <= 15; i++)
             {
-                blockIndex = string.Format("{0:X2}", sector);
+                blockIndex = string.Format("{0:X2}", trailerBlock);
                 // Parses the two hex digits back into one byte, so block 11 becomes "0B" and then
                 // 0x0B.
                 resp = Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF FF FF FF FF", MFKeyType.TypeB);
@@ -146,9 +146,9 @@ namespace WeldaVan
                 // equal the key that WriteTag, Read and testCard authenticate with afterwards.
                 data = "D3 F7 D3 F7 D3 F7 7F 07 88 40 FF FF 7F 7F FF FF";
                 command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
-                if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+                if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
 
-                sector+=4;
+                trailerBlock+=4;
             }   
             return Reponse.SuccesFormattage;
         }
@@ -177,7 +177,7 @@ namespace WeldaVan
             blockLength = "10";
             data = "03 E1 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1 03 E1";
             command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
-            if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+            if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
             resp = Authentification(3, "FF FF FF FF FF FF", MFKeyType.TypeB);
             if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
             if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
@@ -187,12 +187,12 @@ namespace WeldaVan
             blockLength = "10";
             data = "A0 A1 A2 A3 A4 A5 78 77 88 C1 FF FF 7F 7F FF FF";
             command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
-            if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+            if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
             ///Sectors 1 to 39
-            int sector = 7;
+            int trailerBlock = 7;
             for (int i = 1; i <= 39; i++)
             {
-                blockIndex = string.Format("{0:X2}", sector);
+                blockIndex = string.Format("{0:X2}", trailerBlock);
                 resp = Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF FF FF FF FF", MFKeyType.TypeB);
                 if (resp == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
                 if (resp == Reponse.EchecChargementCle) return Reponse.EchecChargementCle;
@@ -201,12 +201,12 @@ namespace WeldaVan
                 blockLength = "10";
                 data = "D3 F7 D3 F7 D3 F7 7F 07 88 40 FF FF 7F 7F FF FF";
                 command = prefixCommand + " " + blockIndex + " " + blockLength + " " + data;
-                if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+                if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
 
                 // The first 31 steps of 4 blocks reach block 127; past that the step is 16 blocks,
                 // so the loop writes blocks 7, 11, ... 127, 143, 159 and so on.
-                if (i < 31) sector += 4;
-                else sector += 16;
+                if (i < 31) trailerBlock += 4;
+                else trailerBlock += 16;
             }
             return Reponse.SuccesFormattage;
         }
@@ -218,7 +218,6 @@ namespace WeldaVan
             // followed by a two-byte big-endian length. A 300-byte message gives 00 00 03 FF 01
             // 2C.
             byte[] lengthBytes = new byte[length < 255 ? 4 : 6];
-            byte[] tlvBytes = new byte[length < 255 ? 1 : 3];
             if (length < 255)
             {
                 lengthBytes[0] = 0x00;
@@ -261,8 +260,8 @@ namespace WeldaVan
             
             for (int i = 1; i <= nbrBlocs; i++)
             {
-                int chance = (i < 32) ? 3 : 15;
-                for (int k = 0; k < chance; k++)
+                int dataBlocks = (i < 32) ? 3 : 15;
+                for (int k = 0; k < dataBlocks; k++)
                 {
                     blockIndex = string.Format("{0:X2}", DataBlock(i, k));
                     Reponse resp = Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF 7F 7F FF FF", MFKeyType.TypeB);
@@ -276,8 +275,7 @@ namespace WeldaVan
 
                         data = Util.HexFormatting.ToHexString(allDataArray.Skip(start).Take(16).ToArray(), true);
                         command = prefixCommand + " " + (blockIndex) + " " + blockLength + " " + data;
-                        byte[] commandArr2 = Util.HexEncoding.GetBytes(command).ToArray();
-                        if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+                        if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
 
                     }
                     else
@@ -292,7 +290,7 @@ namespace WeldaVan
                         }
                         command = prefixCommand + " " + (blockIndex) + " " + blockLength + " " + data + filler;
                         Console.WriteLine(command);
-                        if (reader.Exchange(command, (ushort)0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
+                        if (reader.Exchange(command, 0x9000).SW1SW2 != 0x9000) return Reponse.EchecEcriture;
                         break;
                     }
                     j += 16;
@@ -335,8 +333,8 @@ namespace WeldaVan
             // Reads nbrBlocs steps of blocks, the same blocks that WriteTag writes.
             for (int i = 1; i <= nbrBlocs; i++)
             {
-                int block = (i < 32) ? 2 : 14;
-                for (int j = 0; j <= block; j++)
+                int lastBlock = (i < 32) ? 2 : 14;
+                for (int j = 0; j <= lastBlock; j++)
                 {
                     blockIndex = string.Format("{0:X2}", DataBlock(i, j));
                     if (Authentification(Util.HexEncoding.GetBytes(blockIndex).First(), "FF FF 7F 7F FF FF", MFKeyType.TypeB) == Reponse.EchecAuthentification) return Reponse.EchecAuthentification;
@@ -348,7 +346,7 @@ namespace WeldaVan
             }
             // The length header that WriteTag puts in front of the message (00 00 03 and the
             // length) is skipped before taking payloadLength bytes.
-            msg = NdefMessage.FromByteArray(allData.ToArray().Skip(headerLength).ToArray().Take(payloadLength).ToArray());
+            msg = NdefMessage.FromByteArray(allData.Skip(headerLength).Take(payloadLength).ToArray());
             return Reponse.SuccesLecture;
         }
         /// <summary>
