@@ -67,10 +67,10 @@ namespace DorroVio
                 case Enum_DbType.SqlLite:
                     // The SQLite file always sits in the user's Documents folder, and name is
                     // ignored.
-                    string rutaActualEjecucion= Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                    string dossierDocuments= Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
                     // The trailing semicolon is part of the combined path text and closes the
                     // key/value pair in the connection string.
-                    return $"Data Source={Path.Combine(rutaActualEjecucion, "DORVEFENDatabase.db3;")}";
+                    return $"Data Source={Path.Combine(dossierDocuments, "DORVEFENDatabase.db3;")}";
                 case Enum_DbType.SqlWebAPI:
                     return ConfigurationManager.ConnectionStrings[name].ConnectionString;
                 default:
@@ -78,7 +78,7 @@ namespace DorroVio
             }
         }
 
-        //Méthode de calcul d'ancienneté à partir d'une ddatte
+        //Méthode de calcul d'ancienneté à partir d'une date
         public static string STR_CalculateAge(DateTime dateNaissance)
         {
             DateTime dateAjd = DateTime.Now;
@@ -90,7 +90,7 @@ namespace DorroVio
             DateTime anneeExacte = dateNaissance.AddYears(annee);
             int mois = 0;
 
-            string ancnneite = "";
+            string anciennete = "";
 
             // Finds the last whole month after the anniversary that does not pass now. The
             // exact-match branch only fires when the timestamps are equal to the tick.
@@ -114,17 +114,17 @@ namespace DorroVio
             // the future, the result is an empty string.
             if (annee > 0)
             {
-                ancnneite= $"{annee} an(s) ";
+                anciennete= $"{annee} an(s) ";
             }
             else if(annee == 0 && mois > 0)
             {
-                ancnneite=  $"{mois} mois ";
+                anciennete=  $"{mois} mois ";
             }
             else if (annee == 0 && mois == 0 && jour > 0)
             {
-                ancnneite = $"{jour} jours ";
+                anciennete = $"{jour} jours ";
             }
-            return ancnneite;
+            return anciennete;
         }
 
         //Methode de calcul d'age en annee a partir d'une date

@@ -256,8 +256,8 @@ namespace DorroVio.DataAccess
             if (OrdonnanceHead != null)
             {
 
-                long ordonnaceId = OrdonnanceHead.ID;
-                List<DetailOrdonnanceModel> OrdonnanceDetails = LoadData<DetailOrdonnanceModel, dynamic>("dbo.PS_SelectDetailOrdonnanceByOrdonnance", new { Id_Ordonnance = ordonnaceId }, isStoredProcedure: true);
+                long ordonnanceId = OrdonnanceHead.ID;
+                List<DetailOrdonnanceModel> OrdonnanceDetails = LoadData<DetailOrdonnanceModel, dynamic>("dbo.PS_SelectDetailOrdonnanceByOrdonnance", new { Id_Ordonnance = ordonnanceId }, isStoredProcedure: true);
                 OrdonnanceHead.ListeDetails = OrdonnanceDetails;
             }
 
@@ -411,8 +411,8 @@ namespace DorroVio.DataAccess
             if (OrdonnanceHead != null)
             {
 
-                long ordonnaceId = OrdonnanceHead.ID;
-                List<DetailOrdonnanceModel> OrdonnanceDetails = LoadData<DetailOrdonnanceModel, dynamic>("dbo.PS_SelectDetailOrdonnanceByOrdonnance", new { Id_Ordonnance = ordonnaceId }, isStoredProcedure: true);
+                long ordonnanceId = OrdonnanceHead.ID;
+                List<DetailOrdonnanceModel> OrdonnanceDetails = LoadData<DetailOrdonnanceModel, dynamic>("dbo.PS_SelectDetailOrdonnanceByOrdonnance", new { Id_Ordonnance = ordonnanceId }, isStoredProcedure: true);
                 OrdonnanceHead.ListeDetails = OrdonnanceDetails;
             }
 
@@ -436,10 +436,10 @@ namespace DorroVio.DataAccess
             if (OrdonnanceHead != null)
             {
 
-                long ordonnaceId = OrdonnanceHead.ID;
+                long ordonnanceId = OrdonnanceHead.ID;
                 List<DetailOrdonnanceModel> OrdonnanceDetails = LoadData<DetailOrdonnanceModel, dynamic>
                     ("dbo.PS_SelectDetailOrdonnanceByOrdonnance"
-                    , new { Id_Ordonnance = ordonnaceId }
+                    , new { Id_Ordonnance = ordonnanceId }
                     , isStoredProcedure: true);
                 OrdonnanceHead.ListeDetails = OrdonnanceDetails;
             }

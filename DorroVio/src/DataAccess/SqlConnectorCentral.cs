@@ -743,9 +743,7 @@ namespace DorroVio.DataAccess
                     /*SYMPTOMES*/
                     foreach (VisiteSymptome visiteSymptomeModel in visite.VisiteSymptomes)
                     {
-                        // ID_Visite is a long while the procedure result is read as int, hence the
-                        // widening cast.
-                        visiteSymptomeModel.ID_Visite = (long)visiteID;
+                        visiteSymptomeModel.ID_Visite = visiteID;
 
                         connection.QuerySingle<int>("dbo.[PS_VisiteSymptome_ADD]", new
                         {

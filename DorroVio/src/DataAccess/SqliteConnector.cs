@@ -251,8 +251,8 @@ namespace DorroVio.DataAccess
             sqlstatement = "SELECT  p.ID, pe.EMR_ID, pe.Nom, pe.Prenom, pe.CodeST, pe.Telephone, pe.PrenomMere, " +
                             "date(pe.DerniereVisite) as DerniereVisite , pe.Site_Id, p.DORVEFEN_Id, date(p.Date_EnrollementDORVEFEN) as Date_EnrollementDORVEFEN,  p.Statut_Id, p.SmartCardTag " +
                             "FROM PatientDORVEFEN p join PatientEMR pe on pe.ID = p.ID WHERE p.ID = @ID";
-            PatientDORVEFENModel patientEMR = this.SelectData<PatientDORVEFENModel, dynamic>(sqlstatement, new { ID = ID });
-            return patientEMR;
+            PatientDORVEFENModel patientDORVEFEN = this.SelectData<PatientDORVEFENModel, dynamic>(sqlstatement, new { ID = ID });
+            return patientDORVEFEN;
         }
 
         /// <summary>

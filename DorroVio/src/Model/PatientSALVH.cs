@@ -155,7 +155,7 @@ namespace DorroVio.Model
                         {
                             // Reloads the stored patient by its ID before overwriting it, so
                             // fields not set below keep their stored values.
-                            PatientEMRModel _PatientEMRModel = new PatientEMRModel(Convert.ToInt64(patientEMRModelSearch.ID));
+                            PatientEMRModel _PatientEMRModel = new PatientEMRModel(patientEMRModelSearch.ID);
 
                             _PatientEMRModel.DateRendezVous = _patientModel.DateRendezVous;
                             _PatientEMRModel.DerniereVisite = _patientModel.DerniereVisite;

@@ -15,8 +15,8 @@ namespace DorroVio.Model.Security
         public static string Encrypt(string cleanString)
         {
             Byte[] bytesToHash = new UnicodeEncoding().GetBytes(cleanString);
-            byte[] inArray = ((HashAlgorithm)CryptoConfig.CreateFromName("MD5")).ComputeHash(bytesToHash);
-            return BitConverter.ToString(inArray);
+            byte[] hash = ((HashAlgorithm)CryptoConfig.CreateFromName("MD5")).ComputeHash(bytesToHash);
+            return BitConverter.ToString(hash);
         }
         public static string Encript(string text)
         {
